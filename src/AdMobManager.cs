@@ -56,6 +56,7 @@ public class AdMobManager : Singleton<AdMobManager>
     ConfigureAds();
 
     getCountryCode();
+    setBilling();
 
 
   }
