@@ -65,6 +65,8 @@ public static class Program
 
   static string F(float f) => f.ToString("0.###", CultureInfo.InvariantCulture);
 
+  static string Rgba(Color c) => "(" + F(c.r) + ", " + F(c.g) + ", " + F(c.b) + ", " + F(c.a) + ")";
+
   static void Show(GameObject go, string indent)
   {
     if (go == null) return;
@@ -76,8 +78,8 @@ public static class Program
       {
         string what = w is UISprite s ? "sprite " + s.spriteName + (s.fillAmount < 1f ? " fill " + F(s.fillAmount) : "")
           : w is UILabel l ? "label \"" + l.text + "\""
-          : "texture " + (((UITexture)w).mainTexture is Texture t && t ? t.width + "x" + t.height : "none");
-        line += " | " + what + " color (" + F(w.color.r) + ", " + F(w.color.g) + ", " + F(w.color.b) + ") alpha " + F(w.alpha)
+          : "texture " + (((UITexture)w).mainTexture is Texture2D t && t ? t.width + "x" + t.height + " centre " + Rgba(t.GetPixel(t.width / 2, t.height / 2)) : "none");
+        line += " | " + what + " color " + Rgba(w.color)
           + (w.enabled ? "" : " disabled");
       }
       else if (c is Camera cam) line += " | camera size " + F(cam.orthographicSize);

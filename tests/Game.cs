@@ -29,13 +29,45 @@ static class Game
   public static string Pref(string save, string key) =>
     File.ReadAllLines(Path.Combine(save, "PlayerPrefs.txt")).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).FirstOrDefault();
 
-  /// <summary>What one command printed, up to the next command.</summary>
-  public static string After(string output, string command)
+  /// <summary>What the nth run of a command printed, up to the next command.</summary>
+  public static string After(string output, string command, int nth = 1)
   {
-    int start = output.IndexOf("> " + command + "\n");
-    Assert.True(start >= 0, "no command " + command);
+    int start = -1;
+    for (int i = 0; i < nth; i++)
+    {
+      start = output.IndexOf("> " + command + "\n", start + 1);
+      Assert.True(start >= 0, "no command " + command);
+    }
     start += command.Length + 3;
     int end = output.IndexOf("\n> ", start - 1);
     return output.Substring(start, (end < 0 ? output.Length : end + 1) - start);
+  }
+}
+
+/// <summary>Command scripts that a user's fingers and clicks would make.</summary>
+static class Script
+{
+  /// <summary>Opens the menu and waits for the level list to load.</summary>
+  public const string Menu = "wait 8; ";
+
+  /// <summary>A fresh player opens level 1 of the small tab, past the tutorial of the first play.</summary>
+  public const string OpenLevel1 = Menu + "click tapBtn1; click 1; click howtoCloseBtn; wait 1; ";
+
+  /// <summary>Level 1 is 10x10: pixel (x, y) sits at screen (135 + 50x, 515 + 50y).</summary>
+  public static string Tap(int x, int y) => $"down 1 {135 + 50 * x} {515 + 50 * y}; up 1; wait 0.1; ";
+
+  /// <summary>Paints every pixel of level 1 with its palette colour, one tap each, and waits for the clear panel.</summary>
+  public static string PaintLevel1()
+  {
+    string script = "";
+    int[] paletteColour = { 2, 0, 1 };
+    for (int button = 0; button < 3; button++)
+    {
+      script += $"click btn_{button}; ";
+      for (int x = 1; x <= 8; x++)
+        for (int y = 1; y <= 8; y++)
+          if ((x + y) % 3 == paletteColour[button]) script += Tap(x, y);
+    }
+    return script + "wait 2; ";
   }
 }
