@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Xunit;
 
 /// <summary>Runs the built player in its own process with its own save folder and a command script.</summary>
@@ -18,10 +19,14 @@ static class Game
     };
     start.Environment["LANG"] = lang;
     using Process player = Process.Start(start);
-    player.StandardInput.Write(commands.Replace("; ", "\n"));
-    player.StandardInput.Close();
+    Task input = Task.Run(() =>
+    {
+      player.StandardInput.Write(commands.Replace("; ", "\n"));
+      player.StandardInput.Close();
+    });
     string output = player.StandardOutput.ReadToEnd();
     player.WaitForExit();
+    input.Wait();
     Assert.DoesNotContain("Exception", output);
     return output;
   }
@@ -56,18 +61,23 @@ static class Script
   /// <summary>Level 1 is 10x10: pixel (x, y) sits at screen (135 + 50x, 515 + 50y).</summary>
   public static string Tap(int x, int y) => $"down 1 {135 + 50 * x} {515 + 50 * y}; up 1; wait 0.1; ";
 
-  /// <summary>Paints every pixel of level 1 with its palette colour, one tap each, and waits for the clear panel.</summary>
-  public static string PaintLevel1()
+  /// <summary>The small levels are 10x10 with k = 2 + level mod 11 colours, pixel (x, y) of colour (x + y) mod k,
+  /// and palette button i holds colour (2 + i) mod k. Taps every pixel of palette button i.</summary>
+  public static string PaintColour(int level, int button)
+  {
+    int k = 2 + level % 11;
+    string script = $"click btn_{button}; ";
+    for (int x = 1; x <= 8; x++)
+      for (int y = 1; y <= 8; y++)
+        if ((x + y) % k == (2 + button) % k) script += Tap(x, y);
+    return script;
+  }
+
+  /// <summary>Paints a whole small level, one tap a pixel, and waits for the clear panel.</summary>
+  public static string Paint(int level)
   {
     string script = "";
-    int[] paletteColour = { 2, 0, 1 };
-    for (int button = 0; button < 3; button++)
-    {
-      script += $"click btn_{button}; ";
-      for (int x = 1; x <= 8; x++)
-        for (int y = 1; y <= 8; y++)
-          if ((x + y) % 3 == paletteColour[button]) script += Tap(x, y);
-    }
+    for (int button = 0; button < 2 + level % 11; button++) script += PaintColour(level, button);
     return script + "wait 2; ";
   }
 }

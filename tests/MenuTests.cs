@@ -8,7 +8,7 @@ public class MenuTests
   public void LevelListShowsGreyThumbnailsSavedPicturesTicksAndCountsAfterARestart()
   {
     string save = Game.NewSave();
-    Game.Run(save, Script.OpenLevel1 + Script.PaintLevel1() + "click back2Img; wait 1; ");
+    Game.Run(save, Script.OpenLevel1 + Script.Paint(1) + "click back2Img; wait 1; ");
 
     string output = Game.Run(save, Script.Menu + "show tapBtn1; show tapBtn2; show 1; show 2; ");
     Assert.Contains("clearTxt (0, 0) | label \"( 1/233 )\"", Game.After(output, "show tapBtn1"));
@@ -56,7 +56,7 @@ public class MenuTests
   public void AClearedLevelOpensTheContinuePanelToCloseContinueOrRestart()
   {
     string save = Game.NewSave();
-    Game.Run(save, Script.OpenLevel1 + Script.PaintLevel1() + "click back2Img; wait 1; ");
+    Game.Run(save, Script.OpenLevel1 + Script.Paint(1) + "click back2Img; wait 1; ");
 
     string output = Game.Run(save, Script.Menu + "click 1; show continuePanel; click continueCloseBtn; show continuePanel; "
       + "click 1; key Escape; show continuePanel; show exitPanel; "
