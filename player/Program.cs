@@ -80,7 +80,7 @@ public static class Program
           : w is UILabel l ? "label \"" + l.text + "\""
           : "texture " + (((UITexture)w).mainTexture is Texture2D t && t ? t.width + "x" + t.height + " centre " + Rgba(t.GetPixel(t.width / 2, t.height / 2)) : "none");
         line += " | " + what + " color " + Rgba(w.color)
-          + (w.enabled ? "" : " disabled");
+          + (w.enabled ? "" : " disabled") + (w is UITexture { mainTexture: Texture2D file } && file && file.name != "" ? " file " + file.name : "");
       }
       else if (c is Camera cam) line += " | camera size " + F(cam.orthographicSize);
       else if (c is BoxCollider box && !box.enabled) line += " | collider disabled";

@@ -113,7 +113,7 @@ public class LevelTests
     string save = Game.NewSave();
     string output = Game.Run(save, Script.OpenLevel1 + Script.Paint(1) + "show clearPanel; click clearTexture; show clearPanel; show showCloseBtn; click showCloseBtn; show clearPanel; "
       + "click renew2Img; wait 1; " + Script.Paint(1) + "show clearGold; ");
-    Assert.Contains("play snd_clear 1", output);
+    Assert.Contains("analytics STITCH_CLEAR LEVEL 1 1 1\nplay snd_clear 1", output);
     string panel = Game.After(output, "show clearPanel");
     Assert.StartsWith("clearPanel (0, 0)", panel);
     Assert.Contains("clearTexture (0, 0) | texture 10x10 centre (0.235, 0.706, 0.294, 1)", panel);
