@@ -3,7 +3,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -76,11 +75,11 @@ public static class Program
     {
       if (c is UIWidget w)
       {
+        Texture2D t = (w as UITexture)?.mainTexture as Texture2D;
         string what = w is UISprite s ? "sprite " + s.spriteName + (s.fillAmount < 1f ? " fill " + F(s.fillAmount) : "")
           : w is UILabel l ? "label \"" + l.text + "\""
-          : "texture " + (((UITexture)w).mainTexture is Texture2D t && t ? t.width + "x" + t.height + " centre " + Rgba(t.GetPixel(t.width / 2, t.height / 2)) : "none");
-        line += " | " + what + " color " + Rgba(w.color)
-          + (w.enabled ? "" : " disabled") + (w is UITexture { mainTexture: Texture2D file } && file && file.name != "" ? " file " + file.name : "");
+          : "texture " + (t ? t.width + "x" + t.height + " centre " + Rgba(t.GetPixel(t.width / 2, t.height / 2)) : "none");
+        line += " | " + what + " color " + Rgba(w.color) + (w.enabled ? "" : " disabled") + (t && t.name != "" ? " file " + t.name : "");
       }
       else if (c is Camera cam) line += " | camera size " + F(cam.orthographicSize);
       else if (c is BoxCollider box && !box.enabled) line += " | collider disabled";

@@ -46,6 +46,9 @@ public class ShopTests
     Assert.StartsWith("adBtn", Game.After(output, "show adBtn", 2));
     Assert.Contains("label \"155\"", Game.After(output, "show myGoldTxt"));
     Assert.Equal("155", Game.Pref(save, "gold"));
+
+    output = Game.Run(save, Script.Menu + "click 2; wait 1; click magicBtn; show myGoldTxt; ");
+    Assert.Contains("label \"155\"", Game.After(output, "show myGoldTxt"));
   }
 
   [Fact]
