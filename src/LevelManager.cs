@@ -469,6 +469,7 @@ public class LevelManager : MonoBehaviour
 		
 	void Update( )
 	{
+#if UNITY_EDITOR
 		if( Input.GetKeyDown( KeyCode.Alpha0 ) )
 		{
 			PlayerPrefs.DeleteAll( );
@@ -477,6 +478,7 @@ public class LevelManager : MonoBehaviour
 		if (Input.GetKeyDown (KeyCode.Alpha9)) {
 			showAdComplete ();
 		}
+#endif
 
 		if( Input.GetKeyDown( KeyCode.Escape ) )
 		{

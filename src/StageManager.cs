@@ -412,10 +412,12 @@ public class StageManager : MonoBehaviour
   {
 
     // 파일 초기화 테스트용 코드
+#if UNITY_EDITOR
     if (Input.GetKeyDown(KeyCode.Alpha0))
     {
       PlayerPrefs.DeleteAll();
     }
+#endif
 
     // Back closes the top overlay in order: tutorial, resume panel, exit panel, else opens the
     // exit prompt.

@@ -1,4 +1,3 @@
-using System.IO;
 using Xunit;
 
 /// <summary>The jobs of the level menu, scene MAIN.</summary>
@@ -129,10 +128,10 @@ public class MenuTests
   }
 
   [Fact]
-  public void KeyZeroClearsTheSavedData()
+  public void KeyZeroLeavesTheSavedData()
   {
     string save = Game.NewSave();
     Game.Run(save, Script.Menu + "click sndImg; key Alpha0; ");
-    Assert.Equal("", File.ReadAllText(Path.Combine(save, "PlayerPrefs.txt")));
+    Assert.Equal("1", Game.Pref(save, "snd"));
   }
 }

@@ -36,7 +36,7 @@ public class ShopTests
   {
     string save = Game.NewSave();
     string output = Game.Run(save, Script.OpenLevel1 + Script.Paint(1) + "click showAdBtn; show showAdBtn; wait 0.1; show clearGold; "
-      + "click renew2Img; wait 1; click magicBtn; click shopBtn; click btnGold0; show btnGold0; wait 0.1; show btnGold0; "
+      + "click renew2Img; wait 1; click magicBtn; click shopBtn; click btnGold0; show btnGold0; wait 0.1; show btnGold0; key Alpha9; "
       + "click shopCloseBtn; click adBtn; show adBtn; wait 0.1; show adBtn; show myGoldTxt; ");
     Assert.Equal("", Game.After(output, "show showAdBtn"));
     Assert.Contains("label \"+55\"", Game.After(output, "show clearGold"));
@@ -68,7 +68,7 @@ public class ShopTests
     Assert.Contains("label \"0\"", Game.After(output, "show myGold"));
     Assert.Equal("", Game.After(output, "show Panel_shop", 2));
     Assert.StartsWith("unpickPanel", Game.After(output, "show unpickPanel"));
-    Assert.Equal("getgold : 0\n", Game.After(output, "key Alpha9"));
+    Assert.Equal("", Game.After(output, "key Alpha9"));
     Assert.Null(Game.Pref(save, "gold"));
   }
 
@@ -154,10 +154,10 @@ public class ShopTests
   }
 
   [Fact]
-  public void KeyZeroInALevelClearsTheSavedData()
+  public void KeyZeroInALevelLeavesTheSavedData()
   {
     string save = Game.NewSave();
     Game.Run(save, Script.OpenLevel1 + "key Alpha0; ");
-    Assert.Equal("", File.ReadAllText(Path.Combine(save, "PlayerPrefs.txt")));
+    Assert.Equal("2", Game.Pref(save, "firstPlayCheck"));
   }
 }
