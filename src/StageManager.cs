@@ -341,6 +341,8 @@ public class StageManager : MonoBehaviour
       continueBaseTexture.width = (int)(tex.width * scale) + (int)(tex.width * scale) % 2;
       continueBaseTexture.height = (int)(tex.height * scale) + (int)(tex.height * scale) % 2;
 
+      Destroy(continueTexture.mainTexture);
+      continueTexture.mainTexture = null;
       if (File.Exists(path))
       {
         byte[] bytes = File.ReadAllBytes(path);

@@ -22,7 +22,11 @@ namespace UnityEngine
     public override bool Equals(object o) => ReferenceEquals(this, o);
     public override int GetHashCode() => base.GetHashCode();
 
-    public static void Destroy(Object o) => Engine.doomed.Add(o);
+    /// <summary>As in Unity, destroying null does nothing.</summary>
+    public static void Destroy(Object o)
+    {
+      if (!ReferenceEquals(o, null)) Engine.doomed.Add(o);
+    }
 
     public static void DontDestroyOnLoad(Object o)
     {
