@@ -427,7 +427,7 @@ public class LevelManager : MonoBehaviour
 
 	void colorBtnClick( GameObject obj )
 	{
-		if( magicTime > 0f )
+		if( magicTime > 0f || selectColor == 99 )
 		{
 			return;
 		}
@@ -1572,8 +1572,8 @@ public class LevelManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A 3-2-1 countdown comes before the timer starts; colorBtnClick is ignored while magicTime is
-	/// above zero.
+	/// A 3-2-1 countdown comes before the timer starts; colorBtnClick is ignored from the countdown
+	/// (selectColor 99) until the timer ends.
 	/// </summary>
 	IEnumerator timerCount()
 	{

@@ -257,7 +257,7 @@ public class StageManager : MonoBehaviour
     }
 
     // Scroll so the selected row is near the top, offset 40 past the first row, but no further
-    // than three rows from the list end.
+    // than three rows from the list end, nor above the first row.
     int targetY = selectIdx / btnCnt * btnSize;
     if (targetY > 0)
     {
@@ -266,6 +266,10 @@ public class StageManager : MonoBehaviour
     if (targetY > levels.Count / btnCnt * btnSize - 3 * btnSize)
     {
       targetY = levels.Count / btnCnt * btnSize - 3 * btnSize;
+    }
+    if (targetY < 0)
+    {
+      targetY = 0;
     }
 
     spring.target.y = targetY;
