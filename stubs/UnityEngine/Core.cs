@@ -22,11 +22,7 @@ namespace UnityEngine
     public override bool Equals(object o) => ReferenceEquals(this, o);
     public override int GetHashCode() => base.GetHashCode();
 
-    /// <summary>As in Unity, destroying null does nothing.</summary>
-    public static void Destroy(Object o)
-    {
-      if (!ReferenceEquals(o, null)) Engine.doomed.Add(o);
-    }
+    public static void Destroy(Object o) => Engine.doomed.Add(o);
 
     public static void DontDestroyOnLoad(Object o)
     {
@@ -308,9 +304,10 @@ namespace UnityEngine
       Input.EndFrame();
     }
 
+    /// <summary>As in Unity, null and what is already destroyed are passed over.</summary>
     static void DestroyNow(Object o)
     {
-      if (o.destroyed) return;
+      if (o == null) return;
       if (o is GameObject g)
       {
         foreach (Transform child in g.transform) DestroyNow(child.gameObject);
