@@ -63,8 +63,8 @@ public class AdMobManager : Singleton<AdMobManager>
 
   private bool isTablet()
   {
-    float wid = (float)Screen.width / (float)Screen.dpi;
-    float hei = (float)Screen.height / (float)Screen.dpi;
+    float wid = Screen.width / Screen.dpi;
+    float hei = Screen.height / Screen.dpi;
 
     float diagonal = Mathf.Sqrt(Mathf.Pow(wid, 2) + Mathf.Pow(hei, 2));
     if (diagonal > 6.5)

@@ -53,12 +53,12 @@ public class LEVEL_BTN : MonoBehaviour {
     {
       width = tmp.height;
     } 
-    float can = 250f / (float)width;  
+    float can = 250f / width;  
      
-    img.width = (int)((float)tmp.width * can);
+    img.width = (int)(tmp.width * can);
     if(img.width % 2 == 1) img.width += 1; 
 
-    img.height = (int)((float)tmp.height * can);
+    img.height = (int)(tmp.height * can);
     if(img.height % 2 == 1) img.height += 1; 
 
     string path = Application.persistentDataPath+"/"+num+".PNG";
@@ -79,12 +79,12 @@ public class LEVEL_BTN : MonoBehaviour {
       {
         width = tex.height;
       } 
-      can = 250f / (float)width;  
+      can = 250f / width;  
        
-      savedImg.width = (int)((float)tex.width * can);
+      savedImg.width = (int)(tex.width * can);
       if(savedImg.width % 2 == 1) savedImg.width += 1; 
 
-      savedImg.height = (int)((float)tex.height * can); 
+      savedImg.height = (int)(tex.height * can); 
       if(savedImg.height % 2 == 1) savedImg.height += 1; 
     }
   

@@ -132,7 +132,7 @@ public class LevelManager : MonoBehaviour
 			// Screen width relative to a 16:9 portrait reference; e.g. a 2:1 tall screen gives
 			// 1.778 / 2 = 0.889. Used to scale the UI and to convert touches.
 			float target = 16f / 9;
-			float aa = ( float )Screen.height / ( float )Screen.width;
+			float aa = ( float )Screen.height / Screen.width;
 			Vars.screenWid = target / aa;
 			
 			Singleton< AudioManager>.Instance.Play( Vars.soundSource.getSnd( "snd_btn" ), 1 );
@@ -561,7 +561,7 @@ public class LevelManager : MonoBehaviour
 				// the pressed pixel are captured.
 				if( targetStartPos == Vector2.zero )
 				{
-					targetStartPos = ( Vector2 )parent.transform.localPosition;
+					targetStartPos = parent.transform.localPosition;
 					curPixel = getPixel( touch1 );
 				}
 
