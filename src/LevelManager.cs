@@ -264,12 +264,6 @@ public class LevelManager : MonoBehaviour
 			Destroy( child.gameObject );
 		}
 
-		int size2 = Vars.img.width;
-		if( Vars.img.height > size2 )
-		{
-			size2 = Vars.img.height;
-		}
-
 		// Fits the image into a 500x600 area using the smaller ratio; e.g. a 20x40 image gives
 		// sizeW 25, sizeH 15, so each pixel is 15 units.
 		sizeW = ( 500f ) / Vars.img.width;
@@ -317,9 +311,7 @@ public class LevelManager : MonoBehaviour
 					// decrements it and the level clears when all reach zero.
 					checkCnt[ cNum ]++;
 
-					GameObject item = null;
-					int pSize = Mathf.RoundToInt( pixelSize );
-					item = Vars.pool.getItem( );
+					GameObject item = Vars.pool.getItem( );
 					item.GetComponent<UISprite>( ).width = 2;
 					item.GetComponent<UISprite>( ).height = 2;
 					// Sprites are 2x2 units, so a scale of half the pixel size gives full size;
@@ -700,14 +692,12 @@ public class LevelManager : MonoBehaviour
 		palletPoints[ pageNum ].GetComponent<UISprite>( ).color = new Color( 1f, 0.5f, 0f, 1f );
 	}
 
-	void touchMove( Vector2 f )
+	void touchMove( Vector2 pos )
 	{
-		if( f.y < -355f )
+		if( pos.y < -355f )
 		{
 			return;
 		}
-
-		Vector2 pos = f;
 
 		if( startPos == Vector2.zero )
 		{
@@ -737,8 +727,7 @@ public class LevelManager : MonoBehaviour
 						{
 							isDrag = true;
 
-							Index idx = getPixel( f );
-							curPixel = idx;
+							curPixel = getPixel( pos );
 							if( curPixel.x >= 0 && curPixel.y >= 0 && pixels[ curPixel.x, curPixel.y ] != null )
 							{
 								if( selectColor == 100 )
@@ -769,7 +758,7 @@ public class LevelManager : MonoBehaviour
 
 		if( isDrag )
 		{
-			Index pIndex = getPixel( f );
+			Index pIndex = getPixel( pos );
 			if( curPixel.x != pIndex.x || curPixel.y != pIndex.y )
 			{
 				curPixel = pIndex;
@@ -834,8 +823,7 @@ public class LevelManager : MonoBehaviour
 			// and the gesture reset.
 			if( isStart )
 			{
-				var x = SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance;
-				x.SendEvent ("STITCH_CLEAR", "LEVEL " + Vars.selectLevel.ToString(), "1", 1);
+				SA.Common.Pattern.Singleton<AndroidGoogleAnalytics>.Instance.SendEvent ("STITCH_CLEAR", "LEVEL " + Vars.selectLevel.ToString(), "1", 1);
 
 				clearGame( );
 
@@ -909,7 +897,7 @@ public class LevelManager : MonoBehaviour
 		// the size, which zooms in.
 		float cha = ( nowDis - startDis ) / 1200f;
 
-		cameraSize = startSize - cha / 1f;
+		cameraSize = startSize - cha;
 
 		// Maximum zoom is pixelSize / 100, e.g. 0.15 when pixels are 15 units; 1 is the full view.
 		if( cameraSize < pixelSize / 100f )
@@ -1201,7 +1189,6 @@ public class LevelManager : MonoBehaviour
 		magicCancel ();
 		magicBtn.SetActive (false);
 
-		string pathss = Application.persistentDataPath + "/" + Vars.selectLevel + ".PNG";
 		Texture2D rTex = Resources.Load<Texture2D> ("LEVEL/" + Vars.selectLevel);
 		clearTexture.mainTexture = rTex;
 

@@ -468,13 +468,12 @@ public class StageManager : MonoBehaviour
     }
   }
 
-  void touchMove(Vector2 f)
+  void touchMove(Vector2 tPos)
   {
     // One swipe moves one page; isMove and startPos reset on release.
     if (isMove == true)
       return;
 
-    Vector2 tPos = f;
     if (startPos == Vector2.zero)
     {
       startPos = tPos;

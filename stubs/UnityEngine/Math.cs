@@ -61,6 +61,5 @@ namespace UnityEngine
   {
     public static float Sqrt(float f) => (float)Math.Sqrt(f);
     public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-    public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
   }
 }
