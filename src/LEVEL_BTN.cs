@@ -53,12 +53,12 @@ public class LEVEL_BTN : MonoBehaviour {
     {
       width = tmp.height;
     } 
-    float can = 250f / width;  
+    float scale = 250f / width;  
      
-    img.width = (int)(tmp.width * can);
+    img.width = (int)(tmp.width * scale);
     if(img.width % 2 == 1) img.width += 1; 
 
-    img.height = (int)(tmp.height * can);
+    img.height = (int)(tmp.height * scale);
     if(img.height % 2 == 1) img.height += 1; 
 
     string path = Application.persistentDataPath+"/"+num+".PNG";
@@ -79,12 +79,12 @@ public class LEVEL_BTN : MonoBehaviour {
       {
         width = tex.height;
       } 
-      can = 250f / width;  
+      scale = 250f / width;  
        
-      savedImg.width = (int)(tex.width * can);
+      savedImg.width = (int)(tex.width * scale);
       if(savedImg.width % 2 == 1) savedImg.width += 1; 
 
-      savedImg.height = (int)(tex.height * can); 
+      savedImg.height = (int)(tex.height * scale); 
       if(savedImg.height % 2 == 1) savedImg.height += 1; 
     }
   

@@ -132,8 +132,8 @@ public class LevelManager : MonoBehaviour
 			// Screen width relative to a 16:9 portrait reference; e.g. a 2:1 tall screen gives
 			// 1.778 / 2 = 0.889. Used to scale the UI and to convert touches.
 			float target = 16f / 9;
-			float aa = ( float )Screen.height / Screen.width;
-			Vars.screenWid = target / aa;
+			float screenRatio = ( float )Screen.height / Screen.width;
+			Vars.screenWid = target / screenRatio;
 			
 			Singleton< AudioManager>.Instance.Play( Vars.soundSource.getSnd( "snd_btn" ), 1 );
 			Vars.init( );			
@@ -208,10 +208,10 @@ public class LevelManager : MonoBehaviour
 		loadTex = null;
 		if( File.Exists( path ) )
 		{		
-			byte[] rTex = File.ReadAllBytes( path );
+			byte[] bytes = File.ReadAllBytes( path );
 
 			loadTex = new Texture2D( 1, 1 );
-			loadTex.LoadImage( rTex );
+			loadTex.LoadImage( bytes );
 		}
 
 		magicBtn.SetActive( true );
@@ -400,16 +400,16 @@ public class LevelManager : MonoBehaviour
 
 		// Page count rounded up, e.g. 23 colors gives 3 pages. The dots are 40 apart and centered;
 		// an even count shifts by half a step.
-		int max2 = ( max - 1 ) / 10 + 1;
-		int start2 = max2 / 2 * 40;
-		if( max2 % 2 == 0 )
+		int pageCount = ( max - 1 ) / 10 + 1;
+		int dotStart = pageCount / 2 * 40;
+		if( pageCount % 2 == 0 )
 		{
-			start2 -= 20;
+			dotStart -= 20;
 		}
-		for( int i = 0; i < max2; ++i )
+		for( int i = 0; i < pageCount; ++i )
 		{
 			GameObject item = NGUITools.AddChild( palletPage, pagePoint );
-			item.transform.localPosition = new Vector2( -start2 + i * 40, 0 );
+			item.transform.localPosition = new Vector2( -dotStart + i * 40, 0 );
 
 			palletPoints.Add( item );
 		}
@@ -895,9 +895,9 @@ public class LevelManager : MonoBehaviour
 		}
 		// Each 1200 screen pixels of pinch change the ortho size by 1; spreading fingers lowers
 		// the size, which zooms in.
-		float cha = ( nowDis - startDis ) / 1200f;
+		float sizeChange = ( nowDis - startDis ) / 1200f;
 
-		cameraSize = startSize - cha;
+		cameraSize = startSize - sizeChange;
 
 		// Maximum zoom is pixelSize / 100, e.g. 0.15 when pixels are 15 units; 1 is the full view.
 		if( cameraSize < pixelSize / 100f )
@@ -1341,13 +1341,13 @@ public class LevelManager : MonoBehaviour
 			}
 		}
 			
-		int count2 = PlayerPrefs.GetInt ("review");
-		count2++;
-		PlayerPrefs.SetInt ("review", count2);
+		int reviewCount = PlayerPrefs.GetInt ("review");
+		reviewCount++;
+		PlayerPrefs.SetInt ("review", reviewCount);
 
 		// The review prompt appears on the 5th and 20th "next" press unless it was accepted
 		// before.
-		if (count2 == 5 || count2 == 20) {
+		if (reviewCount == 5 || reviewCount == 20) {
 			showReview ();
 		} else {
 			loadingPanel.SetActive( true );
@@ -1453,9 +1453,9 @@ public class LevelManager : MonoBehaviour
 		}
 			
 		savePic.Apply( );
-		byte[] rTex = savePic.EncodeToPNG( );
+		byte[] bytes = savePic.EncodeToPNG( );
 		Destroy( savePic );
-		File.WriteAllBytes( path, rTex );
+		File.WriteAllBytes( path, bytes );
 	}
 
 	/// <summary>

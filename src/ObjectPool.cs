@@ -23,7 +23,7 @@ public class ObjectPool : MonoBehaviour {
 		pixelList.Clear ();
 	}
 
-	GameObject createBall(){
+	GameObject createPixel(){
 		GameObject obj = NGUITools.AddChild (parent, pixel);
 		obj.transform.localPosition = new Vector3(1000f, 0, 0);
 		return obj;
@@ -40,7 +40,7 @@ public class ObjectPool : MonoBehaviour {
 	public GameObject getItem(){
 		// An empty pool grows by one new object, so getItem never returns null.
 		if (pixelList.Count == 0) {
-			pixelList.Add(createBall());
+			pixelList.Add(createPixel());
 		}
 
 		GameObject temp = pixelList [0];
